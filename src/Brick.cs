@@ -1,0 +1,14 @@
+public class Brick : ReturnableObject {
+	
+	public Brick() {
+	}
+	
+	/// <summary>
+	/// Stops any running fall or rotation tween, so a brick recycled mid-collapse does not keep
+	/// moving after it is parked.
+	/// </summary>
+	protected override void OnEnqueued () {
+		base.OnEnqueued();
+		iTween.Stop(this.gameObject);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Ended is first, so a default RoundStatus value means Ended.
+/// </summary>
+public enum RoundStatus
+{
+    Ended,
+    Started,
+    Paused
+}
