@@ -285,7 +285,7 @@ public class BallHero : MonoBehaviour
         {
             mTrans.Rotate(mRotateSpeedX * deltaTime, mRotateSpeedY
                 * deltaTime, mRotateSpeedZ * deltaTime, Space.Self);
-            mTrans.Translate(mSpeedX * deltaTime, mSpeedY * deltaTime, mSpeedZ * deltaTime, Space.Self);
+            mTrans.Translate(mSpeedX * deltaTime, mSpeedY * deltaTime, mSpeedZ * deltaTime, Space.World);
         }
     }
 

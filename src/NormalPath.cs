@@ -27,6 +27,15 @@ public class NormalPath : Path, IReturnable, INormalPath, IPath, IPathWithWalls 
 		this.mWalls.Add(pWall);	
 	}
 	
+	public void PlayWallAnimation()
+	{
+		foreach (Obstacle wall in this.mWalls) {
+			if (wall.AnimationEnabled) {
+				wall.PlayAnimation();
+			}
+		}
+	}
+	
 	#endregion
 	
 	#region Path Implementation

@@ -204,6 +204,7 @@ public class Path : MonoBehaviour, IReturnable, IPath {
 		this.mEdgeColliders.Clear();
 		this.mManager = null;
 		this.mPathData = null;
+		this.mFurthestZ = float.MaxValue;
 	}
 	
 	protected virtual void OnDequeued()

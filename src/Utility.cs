@@ -221,3 +221,54 @@ public class Utility<T>
         return result;
     }
 }
+
+/// <summary>
+/// The forms the level code calls, as plain and extension methods; each hands on to Utility&lt;T&gt;.
+/// </summary>
+public static class Utility
+{
+    public static bool RandomBool()
+    {
+        return Utility<object>.RandomBool();
+    }
+
+    public static bool RandomBool(int pTotalCount)
+    {
+        return Utility<object>.RandomBool(pTotalCount);
+    }
+
+    public static IProbability GetRandomItem(IEnumerable<IProbability> pItems)
+    {
+        return Utility<object>.GetRandomItem(pItems);
+    }
+
+    public static Vector3 TransFowardThePath(this Vector3 pPosition, float pDistance)
+    {
+        return Utility<object>.TransFowardThePath(pPosition, pDistance);
+    }
+
+    public static float TransFowardThePath(this float pZ, float pDistance)
+    {
+        return Utility<object>.TransFowardThePath(pZ, pDistance);
+    }
+
+    public static Vector3 TransLeftThePath(this Vector3 pPosition, float pDistance)
+    {
+        return Utility<object>.TransLeftThePath(pPosition, pDistance);
+    }
+
+    public static bool IsFurther(this float pPosZ, float pZ)
+    {
+        return Utility<object>.IsFurther(pPosZ, pZ);
+    }
+
+    public static Vector3 GetMeshSize(this Transform pTrans)
+    {
+        return Utility<object>.GetMeshSize(pTrans);
+    }
+
+    public static void ScaleMesh(this Transform pMeshTrans, Vector3 pAxis, Vector3 pLength)
+    {
+        Utility<object>.ScaleMesh(pMeshTrans, pAxis, pLength);
+    }
+}

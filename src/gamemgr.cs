@@ -867,7 +867,7 @@ public class GameMgr : MonoBehaviour
 				if (item == null) {
 						AnalysisMgr.Inst.OnAnalysisSDKChargeRequest (orderID, TallaFen.Tools.Shop.Shop.Inst.NoadsPriceAmount, TallaFen.Tools.Shop.Shop.Inst.NoadsPriceUnit, 0, "none");
 				} else {
-						if (item.Name == "Ball (30)") {
+						if (isSucess && item.Name == "Ball (30)") {
 								GameData.Inst.Coins += 1000;
 								m_GameOverUI.UpdateCoinText (false);
 						}

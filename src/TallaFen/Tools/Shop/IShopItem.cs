@@ -120,5 +120,9 @@ namespace TallaFen.Tools.Shop
 		/// 如 ：礼包
 		/// </summary>
 		RandomItem = 0x80,
+		/// <summary>
+		/// 免费试用
+		/// </summary>
+		FreeTry = 0x100,
 	}
 }

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the road pieces built for the run, and hands them back to the pool once the ball has
+/// passed them.
+/// </summary>
+[Serializable]
+public class LevelObjectsMgr {
+	private List<IPath> mPaths = new List<IPath>();
+
+	public void AddPath (IPath pPath) {
+		pPath.Manager = this;
+		mPaths.Add(pPath);
+	}
+
+	/// <summary>
+	/// A piece lies wholly behind the ball when the ball is further along the run than the
+	/// piece's furthest tile.
+	/// </summary>
+	public void RecyclePath () {
+		float heroZ = GameMgr.Inst.Hero.transform.position.z;
+		foreach (IPath path in mPaths.ToArray()) {
+			if (heroZ.IsFurther(path.FurthestZ)) {
+				mPaths.Remove(path);
+				GameMgr.Inst.ObjectPool.Recycle(path);
+			}
+		}
+	}
+
+	public void RecycleChildren () {
+		foreach (IPath path in mPaths) {
+			GameMgr.Inst.ObjectPool.Recycle(path);
+		}
+		mPaths.Clear();
+	}
+}
