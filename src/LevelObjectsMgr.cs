@@ -15,13 +15,14 @@ public class LevelObjectsMgr {
 	}
 
 	/// <summary>
-	/// A piece lies wholly behind the ball when the ball is further along the run than the
-	/// piece's furthest tile.
+	/// A piece lies wholly behind the ball once the ball is a normal tile's length past the
+	/// piece's furthest tile, so the piece the ball has just left, which GameMgr still reads, is
+	/// kept.
 	/// </summary>
 	public void RecyclePath () {
 		float heroZ = GameMgr.Inst.Hero.transform.position.z;
 		foreach (IPath path in mPaths.ToArray()) {
-			if (heroZ.IsFurther(path.FurthestZ)) {
+			if (heroZ.IsFurther(path.FurthestZ.TransFowardThePath(PathData.TILE_LENGTH))) {
 				mPaths.Remove(path);
 				GameMgr.Inst.ObjectPool.Recycle(path);
 			}

@@ -32,8 +32,17 @@ namespace UnityEngine
             GameObject copy = Cloner.CloneTree(source, null, map);
             copy.name = source.name + "(Clone)";
             Cloner.CopyFields(map);
+            copy.transform.position = source.transform.position;
+            copy.transform.rotation = source.transform.rotation;
             PlayerLoop.Wake(copy);
             return (T)map[original];
+        }
+
+        /// <summary>The live components of a type on active scene objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return PlayerLoop.sObjects.Where(go => go.activeInHierarchy && go.InScene)
+                .SelectMany(go => go.mComponents.OfType<T>()).ToArray();
         }
 
         public static void Destroy(Object obj)
@@ -65,6 +74,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
+            PlayerLoop.sObjects.Add(this);
             var trans = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(trans);
             foreach (var t in components)
@@ -108,6 +118,12 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string pTag) { return tag == pTag; }
+
+        /// <summary>An active scene object by name.</summary>
+        public static GameObject Find(string pName)
+        {
+            return PlayerLoop.sObjects.FirstOrDefault(go => go.name == pName && go.activeInHierarchy && go.InScene);
+        }
 
         void Attach(Component c)
         {

@@ -67,6 +67,7 @@ namespace UnityEngine
         internal static int sFrame;
         static bool sBuilt;
         static double sFixedAccumulator;
+        internal static readonly List<GameObject> sObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         static readonly List<Rigidbody> sBodies = new List<Rigidbody>();
         static readonly List<Collider> sColliders = new List<Collider>();
@@ -88,7 +89,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             AudioListener.pause = false;
             RenderTexture.active = null;
-            sBehaviours.Clear(); sBodies.Clear(); sColliders.Clear(); sRoutines.Clear(); sInvokes.Clear(); sContacts.Clear();
+            sObjects.Clear(); sBehaviours.Clear(); sBodies.Clear(); sColliders.Clear(); sRoutines.Clear(); sInvokes.Clear(); sContacts.Clear();
             Errors.Clear();
         }
 
