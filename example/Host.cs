@@ -30,8 +30,12 @@ namespace CloudBall.Example
             return host;
         }
 
+        bool mInBackground;
+
+        /// <summary>A phone app in the background gets no frames, so waiting then runs none.</summary>
         public void Wait(float seconds)
         {
+            if (mInBackground) return;
             int frames = (int)Math.Round(seconds / PlayerLoop.FRAME_TIME);
             for (int i = 0; i < frames; i++) PlayerLoop.Frame();
         }
@@ -55,10 +59,12 @@ namespace CloudBall.Example
                 case "click":
                     return Click(arg);
                 case "pause":
+                    mInBackground = true;
                     PlayerLoop.SendMessageToAll("OnApplicationPause", true);
                     PlayerLoop.SendMessageToAll("OnApplicationFocus", false);
                     return string.Empty;
                 case "resume":
+                    mInBackground = false;
                     PlayerLoop.SendMessageToAll("OnApplicationPause", false);
                     PlayerLoop.SendMessageToAll("OnApplicationFocus", true);
                     return string.Empty;

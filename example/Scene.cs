@@ -129,9 +129,11 @@ namespace CloudBall.Example
             prefabs.transform.position = new Vector3(0f, 0f, 9999f);
             mPrefabs = prefabs.transform;
 
-            // Camera rig: FreeLookCam follows the ball, the camera under it renders.
-            var rig = Go("CameraRig");
-            rig.transform.position = new Vector3(0f, 25f, 45f);
+            // Camera: FollowHero keeps the follower behind the ball and turns it to the ball's side;
+            // the rig under it is tilted by the game (FreeLookCam), the camera under that renders.
+            var follower = Go("CameraFollower");
+            follower.transform.position = new Vector3(0f, 25f, 45f);
+            var rig = Go("CameraRig", follower.transform);
             rig.transform.localEulerAngles = new Vector3(20f, 0f, 0f);
             var freeLook = rig.AddComponent<FreeLookCam>();
             var pivot = Go("Pivot", rig.transform);
@@ -156,7 +158,7 @@ namespace CloudBall.Example
             Hero.m_GroundCollider = followCollider;
             var controller = ball.AddComponent<BallController>();
             controller.m_Target = Hero;
-            var followHero = rig.AddComponent<FollowHero>();
+            var followHero = follower.AddComponent<FollowHero>();
             followHero.m_target = Hero;
 
             // The start tile and platform have edges of their own, beside the two tiles.

@@ -481,10 +481,10 @@ public class GameMgr : MonoBehaviour
 						Vector3 angle_child_final = angle_child;				
 						angle_child_final.x += pAngleX - angle.x; //最终角度
 						float updateStep = pAngleX > angle.x ? 0.6f : -0.6f;//步伐确定
-						float step = 0.2f;				
+						float step = 0.3f;				
 						yield return new WaitForEndOfFrame ();
-						// Stops once within 0.2 of the target; the step is larger than this, so
-						// the final snap covers the remainder.
+						// Stops once within 0.3 of the target, half the 0.6 step, so no step can
+						// jump past it; the final snap covers the remainder.
 						while (Mathf.Abs(angle.x - pAngleX) > step) {
 								angle.x += updateStep;//相机一点点变化
 								m_CameraController.transform.localEulerAngles = angle;
