@@ -77,6 +77,7 @@ namespace CloudBall.Tests
             PlainRoadsOnly();
             var ramp = Scene.Generator.m_StartTemplate[1];
             Scene.Generator.m_StartTemplate = new[] { new LevelSection { m_Template = ramp.m_Template, m_Probability = 1f } };
+            Scene.Spawner.m_StartLevelCount = 1;
             StartRound();
             Steer(4.2f);
             Assert.Equal(120f, -Scene.Hero.m_Speed.z);
@@ -86,7 +87,7 @@ namespace CloudBall.Tests
             Steer(0.6f);
             Assert.Equal(10f, Scene.Game.m_CameraController.transform.localEulerAngles.x, 1);
 
-            Steer(4f);
+            Steer(2f);
             Assert.Equal(80f, -Scene.Hero.m_Speed.z);
             Assert.Equal(0f, Scene.SceneMgr.m_BlurEffect.blurAmount);
             Assert.Equal(20f, Scene.Game.m_CameraController.transform.localEulerAngles.x, 1);
