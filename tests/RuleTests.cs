@@ -236,6 +236,9 @@ namespace CloudBall.Tests
             Launch();
             bool? answer = null;
             Shop.Inst.purchaseReturned += (id, paid) => answer = paid;
+            Run("click StartUI.ShopBtn_OnClick", "click PurchaseView.Previous_OnClick", "click PurchaseView.Confirm_OnClick", "click PurchaseView.Cancel_OnClick");
+            Assert.False(Shop.Inst.GetItem("Ball (30)").IsActivated);
+            Assert.Equal(0, GameData.Inst.Coins);
             Run("click StartUI.AdsBtn_OnClick", "click StartUI.SettingsBtn_OnClick", "click SettingsUI.RestoreBtn_OnClick");
             Assert.False(answer);
             Assert.False(Shop.Inst.IsNoAds);
