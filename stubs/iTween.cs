@@ -17,7 +17,7 @@ public class iTween : MonoBehaviour
 
     public static void MoveTo(GameObject target, Hashtable args)
     {
-        foreach (var old in target.GetComponents().Where(t => !t.mRotate)) Destroy(old);
+        foreach (var old in TweensOn(target).Where(t => !t.mRotate)) Destroy(old);
         var tween = target.AddComponent<iTween>();
         tween.mPath = (Vector3[])args["path"];
         tween.mSpeed = args.ContainsKey("speed") ? System.Convert.ToSingle(args["speed"]) : 1f;
@@ -31,7 +31,7 @@ public class iTween : MonoBehaviour
 
     public static void RotateTo(GameObject target, Vector3 rotation, float time)
     {
-        foreach (var old in target.GetComponents().Where(t => t.mRotate)) Destroy(old);
+        foreach (var old in TweensOn(target).Where(t => t.mRotate)) Destroy(old);
         var tween = target.AddComponent<iTween>();
         tween.mRotate = true;
         tween.mFrom = target.transform.rotation;
@@ -41,7 +41,7 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (var tween in target.GetComponents()) Destroy(tween);
+        foreach (var tween in TweensOn(target)) Destroy(tween);
     }
 
     void Update()
@@ -67,6 +67,11 @@ public class iTween : MonoBehaviour
         }
     }
 
+    static iTween[] TweensOn(GameObject target)
+    {
+        return target.GetComponentsInChildren<iTween>(true).Where(t => t.gameObject == target).ToArray();
+    }
+
     Vector3 PointAt(float distance)
     {
         for (int i = 1; i < mPath.Length; i++)
@@ -85,13 +90,5 @@ public class iTween : MonoBehaviour
     {
         if (mLocal) transform.localPosition = point;
         else transform.position = point;
-    }
-}
-
-static class iTweenTargets
-{
-    internal static iTween[] GetComponents(this GameObject target)
-    {
-        return target.GetComponentsInChildren<iTween>(true).Where(t => t.gameObject == target).ToArray();
     }
 }

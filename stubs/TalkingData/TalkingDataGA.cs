@@ -37,7 +37,7 @@ public static class TalkingDataGA
     }
 }
 
-public enum AccountType { ANONYMOUS = 0, REGISTERED = 1 }
+public enum AccountType { ANONYMOUS = 0 }
 
 public class TDGAAccount
 {

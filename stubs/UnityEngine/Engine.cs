@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; private set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public class Mesh : Object
@@ -146,9 +145,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool isPlaying { get; private set; }
-        /// <summary>Stand-in only: how many times Play was called.</summary>
-        public int playCount { get; private set; }
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
     }
@@ -320,7 +317,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 

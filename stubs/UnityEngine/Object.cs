@@ -13,9 +13,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public enum Space { World, Self }
 
     public class Object
@@ -151,8 +148,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type) { return mComponents.FirstOrDefault(type.IsInstanceOfType); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
@@ -194,7 +189,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> mChildren = new List<Transform>();
         Transform mParent;
@@ -224,7 +219,6 @@ namespace UnityEngine
 
         public int childCount { get { return mChildren.Count; } }
         public Transform GetChild(int index) { return mChildren[index]; }
-        public IEnumerator GetEnumerator() { return mChildren.ToList().GetEnumerator(); }
 
         public Vector3 lossyScale
         {
@@ -273,9 +267,9 @@ namespace UnityEngine
     public class RectTransform : Transform { }
 
     /// <summary>
-    /// Copies object trees for Instantiate: Unity copies the serialized fields (public or
-    /// [SerializeField], not static, const or readonly) and points references inside the copied
-    /// tree at the copy.
+    /// Copies object trees for Instantiate: Unity copies the serialized fields (public, not
+    /// static, const, readonly or [NonSerialized]) and points references inside the copied tree
+    /// at the copy.
     /// </summary>
     internal static class Cloner
     {
@@ -285,16 +279,9 @@ namespace UnityEngine
         {
             FieldInfo[] result;
             if (sFields.TryGetValue(type, out result)) return result;
-            var list = new List<FieldInfo>();
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) list.Add(f);
-                }
-            }
-            return sFields[type] = list.Distinct().ToArray();
+            return sFields[type] = type.GetFields(BindingFlags.Instance | BindingFlags.Public)
+                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                .ToArray();
         }
 
         static bool IsPlainSerializable(Type t)

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopRoutines(r => r.Owner == this && r.Body == routine); }
         public void StopCoroutine(string methodName) { PlayerLoop.StopRoutines(r => r.Owner == this && r.Name == methodName); }
-        public void StopAllCoroutines() { PlayerLoop.StopRoutines(r => r.Owner == this); }
     }
 
     public class Coroutine
@@ -50,14 +49,12 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double sTime, sUnscaledTime;
+        internal static double sTime;
         public static float time { get { return (float)sTime; } }
-        public static float unscaledTime { get { return (float)sUnscaledTime; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static int frameCount { get { return PlayerLoop.sFrame; } }
     }
 
     /// <summary>Stand-in only: the parts of Unity's player loop the host drives.</summary>
@@ -85,7 +82,7 @@ namespace UnityEngine
             sBuilt = false;
             sFrame = 0;
             sFixedAccumulator = 0;
-            Time.sTime = Time.sUnscaledTime = 0;
+            Time.sTime = 0;
             Time.timeScale = 1f;
             AudioListener.pause = false;
             RenderTexture.active = null;
@@ -132,7 +129,6 @@ namespace UnityEngine
         {
             sFrame++;
             Time.unscaledDeltaTime = FRAME_TIME;
-            Time.sUnscaledTime += FRAME_TIME;
             Time.deltaTime = FRAME_TIME * Time.timeScale;
             Time.sTime += Time.deltaTime;
             sFixedAccumulator += Time.deltaTime;

@@ -16,10 +16,7 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    public class Button : Behaviour
-    {
-        public bool interactable = true;
-    }
+    public class Button : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems
