@@ -50,6 +50,7 @@ public class TutorialController : MonoBehaviour {
         GameMgr.Inst.EndTutorialRound ();
         Started = false;
         mPaused = true;
+        StopAllCoroutines ();
         enabled = false;
     }
 

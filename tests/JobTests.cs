@@ -47,6 +47,17 @@ namespace CloudBall.Tests
             Assert.DoesNotContain("[TutorialUI]", screen);
             Assert.Contains("ball (0.0, 1.0, 0.0) stopped", screen);
             Assert.Contains("<RoundCountSinceInstalled>1</RoundCountSinceInstalled>", Log("config.xml"));
+
+            // Finished pressed while the ball rolls: home, and the next round is not paused by the tutorial.
+            Run("click StartUI.HelpBtn_OnClick", "wait 0.2", "click TutorialUI.FinishedButton_Clicked", "wait 2");
+            Assert.Contains("[StartUI]", Host.Show());
+            Run("click StartUI.StartBtn_OnClick", "wait 2.3");
+            Assert.True(Scene.Hero.transform.position.z < -20f);
+            bool left = Scene.Hero.IsForwardLeft;
+            Run("tap");
+            Assert.NotEqual(left, Scene.Hero.IsForwardLeft);
+            Run("wait 6");
+            Assert.Contains("[EndUI]", Host.Show());
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopRoutines(r => r.Owner == this && r.Body == routine); }
         public void StopCoroutine(string methodName) { PlayerLoop.StopRoutines(r => r.Owner == this && r.Name == methodName); }
+        public void StopAllCoroutines() { PlayerLoop.StopRoutines(r => r.Owner == this); }
     }
 
     public class Coroutine
