@@ -40,6 +40,16 @@ namespace CloudBall.Example
             for (int i = 0; i < frames; i++) PlayerLoop.Frame();
         }
 
+        bool mQuit;
+
+        /// <summary>The app quits as Unity quits it: the scene is torn down, each behaviour's OnDestroy runs once.</summary>
+        public void Quit()
+        {
+            if (mQuit) return;
+            mQuit = true;
+            PlayerLoop.SendMessageToAll("OnDestroy", null);
+        }
+
         /// <summary>Runs one command line; gives back what it prints, or null for quit.</summary>
         public string Run(string line)
         {
@@ -71,6 +81,7 @@ namespace CloudBall.Example
                 case "show":
                     return Show();
                 case "quit":
+                    Quit();
                     return null;
             }
             return "unknown command: " + words[0] + Environment.NewLine;
@@ -82,7 +93,7 @@ namespace CloudBall.Example
             int dot = target.LastIndexOf('.');
             if (dot < 0) return "click needs Object.Method" + Environment.NewLine;
             var go = GameObject.Find(target.Substring(0, dot));
-            if (go == null) return "no active object " + target.Substring(0, dot) + Environment.NewLine;
+            if (go == null || !OnScreen(go.transform)) return "no active object " + target.Substring(0, dot) + Environment.NewLine;
             string method = target.Substring(dot + 1);
             bool found = false;
             foreach (var mb in go.GetComponentsInChildren<MonoBehaviour>(true).Where(m => m.gameObject == go))
@@ -102,7 +113,7 @@ namespace CloudBall.Example
             var sb = new StringBuilder();
             if (Scene.UICanvas.gameObject.activeSelf)
             {
-                foreach (var panel in Scene.Panels.Where(p => p.transform.localScale.x > 0f)) ShowPanel(sb, panel.gameObject);
+                foreach (var panel in Scene.Panels.Where(p => OnScreen(p.transform))) ShowPanel(sb, panel.gameObject);
             }
             foreach (var view in new MonoBehaviour[] { Scene.Shop.m_PurchaseView, Scene.Shop.m_LotteryView }.Where(v => v.gameObject.activeInHierarchy))
             {
@@ -124,6 +135,13 @@ namespace CloudBall.Example
             sb.AppendLine();
             sb.AppendFormat("theme {0}  time {1:F1}{2}", Scene.SceneMgr.m_Camera.backgroundColor, Time.time, Time.timeScale == 0f ? " (paused)" : string.Empty).AppendLine();
             return sb.ToString();
+        }
+
+        /// <summary>A hidden panel is scaled to zero: nothing under it is on screen.</summary>
+        static bool OnScreen(Transform t)
+        {
+            for (; t != null; t = t.parent) if (t.localScale.x <= 0f) return false;
+            return true;
         }
 
         static void ShowPanel(StringBuilder sb, GameObject panel)

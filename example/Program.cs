@@ -16,6 +16,7 @@ namespace CloudBall.Example
                 if (output == null) break;
                 Console.Write(output);
             }
+            host.Quit();
         }
     }
 }

@@ -342,6 +342,11 @@ namespace CloudBall.Example
                 });
             }
             SceneMgr.m_GraphicConfigs = themes.ToArray();
+            // The look at launch, before the game's first switch: the first theme's colours.
+            camera.backgroundColor = themes[0].m_CameraColor;
+            RenderSettings.fogColor = themes[0].m_FogColor;
+            RenderSettings.ambientEquatorColor = themes[0].m_AmbientEquatorColor;
+            RenderSettings.ambientSkyColor = themes[0].m_SkyColor;
 
             var audio = Go("AudioMgr");
             var audioMgr = audio.AddComponent<AudioMgr>();
@@ -458,6 +463,8 @@ namespace CloudBall.Example
             end.m_NewRecord = Label("NewRecord", end.transform);
             end.m_NewRecordImageCN = Picture("NewRecordCN", end.transform, "NewRecordCN");
             end.m_BestImageCN = Picture("BestCN", end.transform, "BestCN");
+            end.m_NewRecordImageCN.gameObject.SetActive(false);
+            end.m_BestImageCN.gameObject.SetActive(false);
             var start = Button("StartButton", end.transform, "RestartButton");
             var share = Button("ShareButton", end.transform, "ShareButton");
             var rate = Button("RateButton", end.transform, "RateButton");

@@ -206,8 +206,10 @@ namespace CloudBall.Tests
             Launch();
             PlayTutorial();
             var theme = Scene.SceneMgr.m_Camera.backgroundColor;
-            PlayRoundToEnd();
-            Run("click EndUI.StartBtn_OnClick", "wait 2");
+            StartRound();
+            // The end screen is hidden during the round: its button can't be pressed.
+            Assert.StartsWith("no active object EndUI", Run("click EndUI.StartBtn_OnClick"));
+            Run("wait 6", "click EndUI.StartBtn_OnClick", "wait 2");
             string screen = Host.Show();
             Assert.Contains("[StartUI]", screen);
             Assert.DoesNotContain("[EndUI]", screen);
@@ -330,6 +332,10 @@ namespace CloudBall.Tests
         {
             Launch();
             var themes = Scene.SceneMgr.m_GraphicConfigs;
+            // At launch, before the game's first switch, the scene's look is the first theme's.
+            Assert.Equal(themes[0].m_CameraColor, Scene.SceneMgr.m_Camera.backgroundColor);
+            Assert.Equal(themes[0].m_FogColor, RenderSettings.fogColor);
+            Assert.Equal(themes[0].m_SkyColor, RenderSettings.ambientSkyColor);
             PlayTutorial();
             Assert.Equal(themes[0].m_CameraColor, Scene.SceneMgr.m_Camera.backgroundColor);
             Assert.Equal(themes[0].m_FogColor, RenderSettings.fogColor);
@@ -364,6 +370,8 @@ namespace CloudBall.Tests
             Assert.Contains("OnEvent(Round, {Round_Duration=0, Round_Score=0, Round_Item=Ball (0)})", log);
             string device = File.ReadAllText(System.IO.Path.Combine(Dir, "talkingdata.deviceid"));
             Assert.Contains("TDGAAccount.SetAccount(" + device + ")", log);
+            Run("quit");
+            Assert.EndsWith("\nOnEnd()", Log("talkingdata.log").TrimEnd());
         }
 
         [Fact]
@@ -380,6 +388,12 @@ namespace CloudBall.Tests
             string end = PanelLine("EndUI");
             Assert.Contains("Best=\"最高分 0\"", end);
             Assert.Contains("ShareButton:ShareSpriteCN RateButton:RateSpriteCN", end);
+
+            // In English no Chinese picture is on the end screen.
+            System.Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+            Launch();
+            PlayRoundToEnd();
+            Assert.DoesNotContain("CN", PanelLine("EndUI"));
         }
     }
 }

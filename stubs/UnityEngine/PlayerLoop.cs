@@ -87,6 +87,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             AudioListener.pause = false;
             RenderTexture.active = null;
+            RenderSettings.fogColor = RenderSettings.ambientEquatorColor = RenderSettings.ambientSkyColor = default(Color);
             sObjects.Clear(); sBehaviours.Clear(); sBodies.Clear(); sColliders.Clear(); sRoutines.Clear(); sInvokes.Clear(); sContacts.Clear();
             Errors.Clear();
         }
