@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the player's progress across runs in one XML file in Application.persistentDataPath: the
-/// game data, the name of the ball in play and the sound switch.
+/// game data, the name of the last owned ball in play and the sound switch.
 /// </summary>
 public static class ConfigHelper {
 	public const string CONFIG_FILE_NAME = "config.xml";
@@ -39,7 +39,10 @@ public static class ConfigHelper {
 	public static void SaveConfig () {
 		var config = new Config();
 		config.GameData = GameData.Inst;
-		config.SkinName = GameMgr.Inst.CurrentPlayingShopItem == null ? null : GameMgr.Inst.CurrentPlayingShopItem.Name;
+		// The last ball in play that the player owns: a tried ball that is still locked is not kept.
+		TallaFen.Tools.Shop.IShopItem item = GameMgr.Inst.CurrentPlayingShopItem;
+		if (item != null && item.IsActivated) GameMgr.Inst.SelectedSkinName = item.Name;
+		config.SkinName = GameMgr.Inst.SelectedSkinName;
 		config.IsAudioOn = AudioMgr.Inst.IsAudioOn;
 		using (FileStream stream = File.Create(ConfigPath)) {
 			new XmlSerializer(typeof(Config)).Serialize(stream, config);

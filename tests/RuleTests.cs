@@ -185,10 +185,16 @@ namespace CloudBall.Tests
             GameData.Inst.IsRampPathPlayed = true;
             AudioMgr.Inst.IsAudioOn = false;
             ConfigHelper.SaveConfig();
+            // A tried ball, still locked, is not saved: the last owned ball in play is kept.
+            Shop.Inst.ShowPurchaseUI(Shop.Inst.GetItem("Ball (2)"));
+            Run("click PurchaseView.Confirm_OnClick");
+            Assert.Equal("Ball (2)", Scene.Game.CurrentPlayingShopItem.Name);
+            ConfigHelper.SaveConfig();
             Launch();
             Assert.Equal(new[] { 42, 7, 0, 9 }, new[] { GameData.Inst.Coins, GameData.Inst.BestScore, GameData.Inst.RoundCount, GameData.Inst.RoundCountSinceInstalled });
             Assert.True(GameData.Inst.IsRampPathPlayed);
             Assert.Equal("Ball (0)", Scene.Game.SelectedSkinName);
+            Assert.Equal("Ball (0)", Scene.Game.CurrentPlayingShopItem.Name);
 
             File.Delete(System.IO.Path.Combine(Dir, ConfigHelper.CONFIG_FILE_NAME));
             ConfigHelper.LoadConfig();
