@@ -130,7 +130,8 @@ namespace CloudBall.Example
             mPrefabs = prefabs.transform;
 
             // Camera: FollowHero keeps the follower behind the ball and turns it to the ball's side;
-            // the rig under it is tilted by the game (FreeLookCam), the camera under that renders.
+            // the rig under it is tilted by the game (FreeLookCam), the camera under that renders;
+            // the backdrop beside the rig is tilted with it.
             var follower = Go("CameraFollower");
             follower.transform.position = new Vector3(0f, 25f, 45f);
             var rig = Go("CameraRig", follower.transform);
@@ -139,6 +140,8 @@ namespace CloudBall.Example
             var pivot = Go("Pivot", rig.transform);
             var cameraGo = Go("Main Camera", pivot.transform);
             var camera = cameraGo.AddComponent<Camera>();
+            var backdrop = Go("CameraBackdrop", follower.transform);
+            backdrop.transform.localEulerAngles = rig.transform.localEulerAngles;
             var blur = cameraGo.AddComponent<MotionBlur>();
 
             // The ball.
@@ -196,7 +199,7 @@ namespace CloudBall.Example
             Game.m_Spawner = Spawner;
             Game.m_HeroController = controller;
             Game.m_CameraController = freeLook;
-            Game.m_ObjectFollowCamera = pivot.transform;
+            Game.m_ObjectFollowCamera = backdrop.transform;
             Game.m_UICanvas = UICanvas;
             Game.m_CaptureScore = Go("CaptureScore").AddComponent<TextMesh>();
             Game.m_ShopFontCN = new Font("ShopFontCN");

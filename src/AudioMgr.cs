@@ -189,7 +189,7 @@ public class AudioMgr : MonoBehaviour
 		if (mIsAudioOn)
 		{
 			UnityEngine.AudioSource targetAudioSource = mLastActiveCoinAudio == m_CoinAudio1 ? m_CoinAudio2 : m_CoinAudio1;
-			int lastIndex = 0;
+			int lastIndex = -1;
 			float curTime = Time.time;
 			UnityEngine.AudioClip clip = null;
 			// Zero means no coin has played yet, so the first clip is used.

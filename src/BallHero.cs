@@ -191,6 +191,8 @@ public class BallHero : MonoBehaviour
             StopCoroutine(mStopRollingCoroutine);
             mStopRollingCoroutine = null;
         }
+        // Cancels a pending shadow fade so it cannot hide the shadow during the next run.
+        CancelInvoke("DisableShadow");
         mLastCollidedObject = null;
 
         Speed = mSpeed_Left;

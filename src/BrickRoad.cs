@@ -94,7 +94,7 @@ public class BrickRoad : MonoBehaviour {
 			iterator = Utility<object>.TransFowardThePath(middle, (i+0.5f) * this.mBrickLength);
 			for (int j=0; j<colomns; ++j) {
 				newBrick = GameMgr.Inst.ObjectPool.GetNewBrick();
-				iterator = Utility<object>.TransLeftThePath(iterator, -(j+1)*0.5f*this.mBrickWidth);
+				iterator = Utility<object>.TransLeftThePath(iterator, -(j == 0 ? 0.5f : 1f)*this.mBrickWidth);
 				newBrick.Trans.position = iterator;
 				newBrick.Trans.rotation = rotation;
 				this.mBricks.Add(newBrick);

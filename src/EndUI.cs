@@ -104,10 +104,8 @@ public class EndUI : GameUIPanel
 		string appStoreUrl = Shop.Inst.AppID;
 		string appName = Shop.Inst.AppName;
 
-		// The screenshot path replaces the default image name and is also passed as the store URL
-		// argument.
+		// The screenshot path replaces the default image name.
 		imagePathAndName = ScreenShotUtil.GetPicturePath();
-		appStoreUrl = imagePathAndName;
 
 		IxlatorIAPSDK.shareApp(text, imagePathAndName, appName, appStoreUrl);
 

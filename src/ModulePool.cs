@@ -22,6 +22,7 @@ public class ModulePool {
 	private const int COUNT_COIN_EFFECT = 7;
 	private const int COUNT_COLLIDER = 20;
 	private const int COUNT_BIRD = 5;
+	private const int COUNT_BRICK = 20;
 	
 	private const int COUNT_PATH_NORMAL = 8;
 	private const int COUNT_PATH_NARROW = 5;
@@ -164,6 +165,7 @@ public class ModulePool {
 		this.mNarrowTiles.Create(COUNT_TILE_NARROW, m_NarrowTileTemplate);		
 		this.mNormalTiles.Create(COUNT_TILE_NORMAL, m_TileTemplate);
 		this.mBirds.Create(COUNT_BIRD, m_BirdInTrees);
+		this.mBricks.Create(COUNT_BRICK, m_BrickTemplate);
 		
 		this.mNormalPath.Create(COUNT_PATH_NORMAL, m_NormalPathTemplate);
 		this.mNarrowPath.Create(COUNT_PATH_NARROW, m_NarrowPathTemplate);

@@ -240,6 +240,7 @@ public class RoundMgr : MonoBehaviour
         if (mCurOperationType == RoundEndOperationType.GiftCoin)
         {
           GameMgr.Inst.AddCoin(50);
+          mLastGiftTime = Time.time;
         }
         break;
     }

@@ -88,6 +88,7 @@ public class ScreenShotUtil : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         string filename = imgPath;
         // Overwrites the same file on every capture, so only the latest snapshot is kept.
         System.IO.File.WriteAllBytes(filename, bytes);

@@ -114,6 +114,7 @@ public class GameMgr : MonoBehaviour
 		private bool mApplicationPaused;
 		private Vector3 mCameraStartPos;
 		private Vector3 mCamStartRotation;
+		private Vector3 mFollowCameraStartRotation;
 		private IPath mPrePath;
 		private TutorialController mTutorialCtrler;
 		private IEnumerator mUpdateCamCoroutine;
@@ -145,6 +146,7 @@ public class GameMgr : MonoBehaviour
 				// Camera start pose is captured before anything moves it, so Reset can restore it.
 				mCameraStartPos = m_CameraController.transform.position; 
 				mCamStartRotation = m_CameraController.transform.localEulerAngles;
+				mFollowCameraStartRotation = m_ObjectFollowCamera.localEulerAngles;
 				mTutorialCtrler = GetComponent<TutorialController> ();
 				Application.targetFrameRate = 60;
 		}
@@ -439,9 +441,12 @@ public class GameMgr : MonoBehaviour
 				m_HeroController.ResetHero ();
 				m_Spawner.Reset ();
 				
-				StopCoroutine ("UpdateCam");
+				if (mUpdateCamCoroutine != null) {
+						StopCoroutine (mUpdateCamCoroutine);
+				}
 				m_CameraController.transform.position = mCameraStartPos;
 				m_CameraController.transform.localEulerAngles = mCamStartRotation;
+				m_ObjectFollowCamera.localEulerAngles = mFollowCameraStartRotation;
 				m_CameraController.enabled = true;			
 				ReloadHero ();
 				
@@ -489,11 +494,13 @@ public class GameMgr : MonoBehaviour
 								angle.x += updateStep;//相机一点点变化
 								m_CameraController.transform.localEulerAngles = angle;
 								angle_child.x += updateStep;
+								m_ObjectFollowCamera.localEulerAngles = angle_child;
 								yield return new WaitForSeconds (0.02f);
 						}
 						angle.x = pAngleX;
 						m_CameraController.transform.localEulerAngles = angle;
 						angle_child = angle_child_final;
+						m_ObjectFollowCamera.localEulerAngles = angle_child;
 				}
 		}
 

@@ -322,7 +322,7 @@ namespace CloudBall.Tests
             Run("wait 4", "click EndUI.ShareBtn_OnClick", "click EndUI.RateBtn_OnClick");
             string sdk = Log("ixlator.log");
             string picture = ScreenShotUtil.GetPicturePath();
-            Assert.Contains("shareApp(I scored " + RoundData.Inst.Score + " rolling on the clouds. Can you beat me?, " + picture + ", Cloud Ball, " + picture + ")", sdk);
+            Assert.Contains("shareApp(I scored " + RoundData.Inst.Score + " rolling on the clouds. Can you beat me?, " + picture + ", Cloud Ball, https://apps.example.com/cloudball)", sdk);
             Assert.Contains("showRateApp(YOUR_APP_PACKAGE_NAME, YOUR_APP_STORE_ID)", sdk);
             Assert.Contains("{Name=UI_End_Share}", Log("talkingdata.log"));
         }

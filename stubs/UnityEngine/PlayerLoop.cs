@@ -15,6 +15,7 @@ namespace UnityEngine
         internal bool mAwoken, mStarted;
 
         public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, null, methodName, time); }
+        public void CancelInvoke(string methodName) { PlayerLoop.sInvokes.RemoveAll(i => i.Item1 == this && i.Item3 == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartRoutine(this, routine, null); }
 
@@ -70,7 +71,7 @@ namespace UnityEngine
         static readonly List<Rigidbody> sBodies = new List<Rigidbody>();
         static readonly List<Collider> sColliders = new List<Collider>();
         static readonly List<Coroutine> sRoutines = new List<Coroutine>();
-        static readonly List<Tuple<MonoBehaviour, GameObject, string, double>> sInvokes = new List<Tuple<MonoBehaviour, GameObject, string, double>>();
+        internal static readonly List<Tuple<MonoBehaviour, GameObject, string, double>> sInvokes = new List<Tuple<MonoBehaviour, GameObject, string, double>>();
         static readonly Dictionary<Collider, HashSet<Collider>> sContacts = new Dictionary<Collider, HashSet<Collider>>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> sMethods = new Dictionary<Tuple<Type, string>, MethodInfo>();
 

@@ -7,8 +7,8 @@ namespace TallaFen.Tools.Shop
     public class ShopItems : MonoBehaviour
     {
         /// <summary>
-        /// Filled on the first GetItems call and reused afterwards, so children added or removed
-        /// later are not picked up.
+        /// Filled on the first GetItems call that finishes and reused afterwards, so children added
+        /// or removed later are not picked up.
         /// </summary>
         private List<IShopItem> items;
 
@@ -29,7 +29,7 @@ namespace TallaFen.Tools.Shop
 
                 // Names come from the child GameObject names, so two children with the same name
                 // stop the whole scan with an exception.
-                if (names.Contains(comp.Name)) throw new Exception("duplicate item name:" + comp.Name);
+                if (names.Contains(comp.Name)) { items = null; throw new Exception("duplicate item name:" + comp.Name); }
                 items.Add(comp);
                 names.Add(comp.Name);
             }
