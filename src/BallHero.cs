@@ -195,8 +195,11 @@ public class BallHero : MonoBehaviour
         CancelInvoke("DisableShadow");
         mLastCollidedObject = null;
 
+        // The ball goes back to facing left, with the left values and the cached fields that
+        // FixedUpdate reads.
         Speed = mSpeed_Left;
-        m_RotateSpeed = mRotateSpeed_Left;
+        RoateSpeed = mRotateSpeed_Left;
+        mForwardLeft = true;
 
         m_Started = false;
         mRigidbody.isKinematic = true;

@@ -207,13 +207,16 @@ namespace CloudBall.Tests
             PlayTutorial();
             var theme = Scene.SceneMgr.m_Camera.backgroundColor;
             StartRound();
+            // The round ends with the ball facing right.
+            if (Scene.Hero.IsForwardLeft) Run("tap");
             // The end screen is hidden during the round: its button can't be pressed.
             Assert.StartsWith("no active object EndUI", Run("click EndUI.StartBtn_OnClick"));
             Run("wait 6", "click EndUI.StartBtn_OnClick", "wait 2");
             string screen = Host.Show();
             Assert.Contains("[StartUI]", screen);
             Assert.DoesNotContain("[EndUI]", screen);
-            Assert.Contains("ball (0.0, 1.0, 0.0) stopped", screen);
+            // Reset puts the ball back facing left, as its speeds are.
+            Assert.Contains("ball (0.0, 1.0, 0.0) stopped left", screen);
             Assert.Contains("road\n", screen.Replace("\r", ""));
             Assert.NotEqual(theme, Scene.SceneMgr.m_Camera.backgroundColor);
         }
