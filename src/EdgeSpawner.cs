@@ -245,7 +245,7 @@ public class EdgeSpawner : Spawner {
         pos = data.StartPos;
         tileTemplate = m_Pool.m_TileTemplate;
         // Must match the length of the normal tile mesh, or gaps or overlaps appear between tiles.
-        width = 203.9826f;
+        width = PathData.TILE_LENGTH;
 		float halfWidth = width * 0.5f;
 		tileCountInLeft = data.TileCount;
 		for (int i = 0; i < tileCountInLeft; i++) {
@@ -271,7 +271,7 @@ public class EdgeSpawner : Spawner {
         pos = data.StartPos;
         tileTemplate = m_Pool.m_NarrowTileTemplate;
         // Narrow tile length; the horizontal offset below shifts the whole lane sideways.
-        width = 40.00001f;
+        width = PathData.NARROW_TILE_LENGTH;
         float halfWidth = width * 0.5f;
         tileCountInLeft = data.TileCount;
         for (int i = 0; i < tileCountInLeft; i++) {

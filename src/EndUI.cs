@@ -78,7 +78,7 @@ public class EndUI : GameUIPanel
 		// Hiding is delayed half a second so the switch panel can cover the screen first.
 		Invoke("Hide", 0.5f);
 
-		AnalysisMgr.Inst.OnUIEvent("UI_End_Start");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_START);
 	}
 
 	public void RateBtn_OnClick()
@@ -89,7 +89,7 @@ public class EndUI : GameUIPanel
 
 		IxlatorIAPSDK.showRateApp("YOUR_APP_PACKAGE_NAME", "YOUR_APP_STORE_ID");
 
-		AnalysisMgr.Inst.OnUIEvent("UI_End_Rate");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_RATE);
 	}
 
 	//share button
@@ -100,7 +100,7 @@ public class EndUI : GameUIPanel
 		AudioMgr.Inst.PlayButtonAudio();
 
 		string text = GetShareText(); 
-		string imagePathAndName = "cloud_ball.png";
+		string imagePathAndName = ScreenShotUtil.CAPTURE_FILE_NAME;
 		string appStoreUrl = Shop.Inst.AppID;
 		string appName = Shop.Inst.AppName;
 
@@ -109,7 +109,7 @@ public class EndUI : GameUIPanel
 
 		IxlatorIAPSDK.shareApp(text, imagePathAndName, appName, appStoreUrl);
 
-		AnalysisMgr.Inst.OnUIEvent("UI_End_Share");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_SHARE);
 	}
 
 	public void LotteryButton_OnClick()
@@ -347,7 +347,7 @@ public class EndUI : GameUIPanel
 
 		// Chinese builds swap in localized sprites; other languages keep whatever sprites are
 		// assigned.
-		if (Localization.GetLanguage() == "CN")
+		if (Localization.GetLanguage() == Localization.LANGUAGE_CN)
 		{
 			if (m_ShareButtonImage.sprite != m_ButtonSprites.m_ShareSpriteCN)
 			{

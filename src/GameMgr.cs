@@ -246,7 +246,7 @@ public class GameMgr : MonoBehaviour
 
 				// For Chinese, swap shop text fonts while keeping each original font size, since
 				// assigning a font is followed by restoring the saved size.
-				if(Localization.GetLanguage()== "CN"){
+				if(Localization.GetLanguage()== Localization.LANGUAGE_CN){
 					
 					for(int i=0;i<m_ShopTexts.Length;i++){UnityEngine.UI.Text t=m_ShopTexts[i];int size=t.fontSize; t.font=m_ShopFontCN;t.fontSize=size;}
 				}
@@ -825,35 +825,35 @@ public class GameMgr : MonoBehaviour
 				case TallaFen.Tools.Shop.View.ShopButtonType.Purchase_Confirm:
 						switch (item.UnlockType) {
 						case TallaFen.Tools.Shop.ItemUnlockType.Money:
-								eventID = "UI_Purchase_Buy";
+								eventID = AnalysisMgr.EVENT_UI_PURCHASE_BUY;
 								break;
 						case TallaFen.Tools.Shop.ItemUnlockType.Facebook:
-								eventID = "UI_Purchase_Facebook";
+								eventID = AnalysisMgr.EVENT_UI_PURCHASE_FACEBOOK;
 								break;
 						case TallaFen.Tools.Shop.ItemUnlockType.Twitter:
-								eventID = "UI_Purchase_Twitter";
+								eventID = AnalysisMgr.EVENT_UI_PURCHASE_TWITTER;
 								break;
 						default:
 								// Selecting a locked item is not logged.
 								if (!item.IsActivated) {
 										return;
 								}
-								eventID = "UI_Purchase_SELECT";
+								eventID = AnalysisMgr.EVENT_UI_PURCHASE_SELECT;
 								break;
 						}
 						break;
 				case TallaFen.Tools.Shop.View.ShopButtonType.Purchase_Cancel:
-						eventID = "UI_Purchase_Cancel";
+						eventID = AnalysisMgr.EVENT_UI_PURCHASE_CANCEL;
 						break;
 				
 				case TallaFen.Tools.Shop.View.ShopButtonType.Lottery_Confirm:
-						eventID = "UI_Lottery_Confirm";
+						eventID = AnalysisMgr.EVENT_UI_LOTTERY_CONFIRM;
 						break;
 				case TallaFen.Tools.Shop.View.ShopButtonType.Lottery_Share:
-						eventID = "UI_Lottery_Share";
+						eventID = AnalysisMgr.EVENT_UI_LOTTERY_SHARE;
 						break;
 				case TallaFen.Tools.Shop.View.ShopButtonType.Lottery_Cancel:
-						eventID = "UI_Lottery_Cancel";
+						eventID = AnalysisMgr.EVENT_UI_LOTTERY_CANCEL;
 						break;
 				default:
 						break;

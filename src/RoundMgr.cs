@@ -189,14 +189,14 @@ public class RoundMgr : MonoBehaviour
     {
       case RoundEndOperationType.FirstGiftCoin:
         GameMgr.Inst.AddCoin(500);
-        AnalysisMgr.Inst.OnUIEvent("UI_End_Gift_First");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_GIFT_FIRST);
         // Reset to None once paid, so a repeated OnRoundEnded call does not grant the coins twice.
         mCurOperationType = RoundEndOperationType.None;
         break;
 
       case RoundEndOperationType.GiftCoin:
         GameMgr.Inst.AddCoin(50);
-        AnalysisMgr.Inst.OnUIEvent("UI_End_Gift");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_GIFT);
         // Restarts the 300-second gift timer that UpdateGiftTime and GiftLoopTime measure from.
         mLastGiftTime = Time.time;
         mCurOperationType = RoundEndOperationType.None;
@@ -206,11 +206,11 @@ public class RoundMgr : MonoBehaviour
         GameMgr.Inst.ShowLottery();
         if (GameData.Inst.RoundCountSinceInstalled == ROUND_FIRST_LOTTERY)
         {
-          AnalysisMgr.Inst.OnUIEvent("UI_End_Lottery_First");
+          AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_LOTTERY_FIRST);
         }
         else
         {
-          AnalysisMgr.Inst.OnUIEvent("UI_End_Lottery");
+          AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_LOTTERY);
         }
         break;
 
@@ -219,7 +219,7 @@ public class RoundMgr : MonoBehaviour
         {
           TrialItem = pTrialItem;
           GameMgr.Inst.ShowShop(pTrialItem);
-          AnalysisMgr.Inst.OnUIEvent("UI_End_Trial");
+          AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_TRIAL);
           ConfigHelper.SaveConfig();
         }
         break;
@@ -228,7 +228,7 @@ public class RoundMgr : MonoBehaviour
         if (!mVideoWatched)
         {
           ShowVideoAds();
-          AnalysisMgr.Inst.OnUIEvent("UI_End_Ads");
+          AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_ADS);
         }
         break;
 

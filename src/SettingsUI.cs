@@ -32,7 +32,7 @@ public class SettingsUI : GameUIPanel {
 
 		SetSoundButton();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Settings_Sound");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_SOUND);
 	}
 
 	public void RestoreBtn_OnClick()
@@ -41,7 +41,7 @@ public class SettingsUI : GameUIPanel {
 
 		IxlatorIAPSDK.restorePurchase();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Settings_Restore");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_RESTORE);
 	}
 
 	public void EmailBtn_OnClick()
@@ -50,7 +50,7 @@ public class SettingsUI : GameUIPanel {
 
 		IxlatorIAPSDK.emailTo("feedback@example.com", "CloudBall_Feedback");
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Settings_Email");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_EMAIL);
 	}
 
 	public void TwitterBtn_OnClick()
@@ -59,7 +59,7 @@ public class SettingsUI : GameUIPanel {
 
 		IxlatorIAPSDK.twitterFollow();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Settings_Twitter");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_TWITTER);
 	}
 
 	public void FbBtn_OnClick()
@@ -68,7 +68,7 @@ public class SettingsUI : GameUIPanel {
 
 		IxlatorIAPSDK.dianZan();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Settings_Facebook");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_FACEBOOK);
 	}
 
 	#region Override

@@ -41,7 +41,7 @@ public class StartUI : GameUIPanel {
 		if (!Shop.Inst.IsNoAds)
 			Shop.Inst.NoAds();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_NoAds");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_NOADS);
 	}
 
 	public void ShopBtn_OnClick()
@@ -53,7 +53,7 @@ public class StartUI : GameUIPanel {
 		m_Canvas.gameObject.SetActive(false);
 		GameMgr.Inst.ShowShop();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Shop");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_SHOP);
 	}
 
 	public void SettingsBtn_OnClick()
@@ -66,7 +66,7 @@ public class StartUI : GameUIPanel {
 		m_SettingsUI.Show(this);
 
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Settings");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_SETTINGS);
 	}
 
 	public void HelpBtn_OnClick()
@@ -81,7 +81,7 @@ public class StartUI : GameUIPanel {
 		//only after the first round
 		if (GameData.Inst.RoundCountSinceInstalled > 0)
 		{
-			AnalysisMgr.Inst.OnUIEvent("UI_Home_Help");
+			AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_HELP);
 		}
 	}
 
@@ -107,7 +107,7 @@ public class StartUI : GameUIPanel {
 	{
 		StartBtn_OnClick();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Panel");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_PANEL);
 	}
 
 	public void RateBtn_OnClick()
@@ -118,7 +118,7 @@ public class StartUI : GameUIPanel {
 		
 		IxlatorIAPSDK.showRateApp("YOUR_APP_PACKAGE_NAME", "YOUR_APP_STORE_ID");
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Rate");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_RATE);
 	}
 
 	public void RankBtn_OnClick()
@@ -130,7 +130,7 @@ public class StartUI : GameUIPanel {
 		IxlatorIAPSDK.authenticateLocalPlayer ();
 		IxlatorIAPSDK.showLeaderboard("YOUR_LEADERBOARD_ID");
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Rank");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_RANK);
 	}
 
 	public void LikeBtn_OnClick()
@@ -141,7 +141,7 @@ public class StartUI : GameUIPanel {
 		
 		IxlatorIAPSDK.dianZan();
 
-		AnalysisMgr.Inst.OnUIEvent("UI_Home_Like");
+		AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_LIKE);
 
 	}
 
@@ -191,7 +191,7 @@ public class StartUI : GameUIPanel {
 		}
 
 		//check UI language
-		if (Localization.GetLanguage() == "CN")
+		if (Localization.GetLanguage() == Localization.LANGUAGE_CN)
 		{
 			if (m_NoAdsButtonImage.sprite != m_NoAdsButtonSpriteCN)
 			{

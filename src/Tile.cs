@@ -20,9 +20,9 @@ public class Tile : ReturnableObject, IVisualModule
             switch (m_Type)
             {
                 case RoadType.Normal:
-                    return 203.9826f;
+                    return PathData.TILE_LENGTH;
                 case RoadType.Narrow:
-                    return 40.00001f;
+                    return PathData.NARROW_TILE_LENGTH;
                 default:
                     return 0;
             }
