@@ -464,10 +464,9 @@ public class BallHero : MonoBehaviour
 
     internal void SetPhysicsEnabled(bool pEnabled)
     {
-        var enabled = pEnabled;
-        if (mRigidbodyEnabled != enabled)
+        if (mRigidbodyEnabled != pEnabled)
         {
-            mRigidbodyEnabled = enabled;
+            mRigidbodyEnabled = pEnabled;
         }
     }
 

@@ -67,8 +67,7 @@ public class BrickRoad : MonoBehaviour {
 	}
 	
 	public void Reset () {
-		List<Brick> list = this.mBricks;
-		foreach (Brick item in list) {
+		foreach (Brick item in this.mBricks) {
 			GameMgr.Inst.ObjectPool.Recycle(item);
 		}	
 	}
@@ -116,11 +115,10 @@ public class BrickRoad : MonoBehaviour {
 	/// none.
 	/// </summary>
 	private IEnumerator DoCollapse () {	
-		List<Brick> list = this.mBricks;
 		Coin[] coins = this.Path.Coins;
 		Vector3 angle = Vector3.zero;
-		for (int i=0; i<list.Count; ++i){
-			Brick item = list[i];
+		for (int i=0; i<this.mBricks.Count; ++i){
+			Brick item = this.mBricks[i];
 			float rotationX = Random.Range(this.m_MinRotationX, this.m_MaxRotationX);
 			float rotationZ = Random.Range(this.m_MinRotationZ, this.m_MaxRotationZ);
 			angle.x = rotationX;

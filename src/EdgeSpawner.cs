@@ -649,10 +649,9 @@ public class EdgeSpawner : Spawner {
     }
 
     private void CreateStartColliders(INarrowPath pPath) {
-        INarrowPath path = pPath;
         INarrowPathData pathData = pPath.PathData as INarrowPathData;
-        Transform leftCol = path.LeftPathCollider.transform;
-        Transform rightCol = path.RightPathCollider.transform;
+        Transform leftCol = pPath.LeftPathCollider.transform;
+        Transform rightCol = pPath.RightPathCollider.transform;
         Vector3 pos = leftCol.position;
         Vector3 pathStartPos = pathData.StartPos;
         pos.z = pathStartPos.z;

@@ -346,10 +346,8 @@ public class GameMgr : MonoBehaviour
 
 				yield return new WaitForEndOfFrame ();
 				
-		int rouncount = GameData.Inst.RoundCount;
-
 				// Rating prompt only after at least five rounds in total.
-				if (rouncount >= 5) {//至少要玩5轮次后才开始请求评分
+				if (GameData.Inst.RoundCount >= 5) {//至少要玩5轮次后才开始请求评分
 						TallaFen.Tools.IAP.IxlatorIAPSDK.showIRate ();
 				}
 
@@ -395,8 +393,7 @@ public class GameMgr : MonoBehaviour
 						mItemPlaying = mCurrentShopItem;
 				}
 
-				TallaFen.Tools.Shop.IShopItem item = mItemPlaying;
-				SwitchHeroSkin (item);
+				SwitchHeroSkin (mItemPlaying);
 				
 				Vector3 angles = m_Hero.transform.localEulerAngles;
 				angles.x = mItemPlaying.Trans.localEulerAngles.x;
@@ -580,9 +577,8 @@ public class GameMgr : MonoBehaviour
 						return;
 				}
 				
-				Tile tile = pTile;
-				if (tile.Bird != null) {
-						tile.Bird.PlayEscapeAnimation ();
+				if (pTile.Bird != null) {
+						pTile.Bird.PlayEscapeAnimation ();
 				}
 		}
 		
@@ -800,8 +796,7 @@ public class GameMgr : MonoBehaviour
 
 		private void Shop_ItemActivated (TallaFen.Tools.Shop.IShopItem obj)
 		{
-				TallaFen.Tools.Shop.IShopItem item = obj;
-				AnalysisMgr.Inst.OnItemUnlockEvent (item);
+				AnalysisMgr.Inst.OnItemUnlockEvent (obj);
 		}
 
 		private void Shop_NoAdsReturned (bool pResult)
@@ -813,9 +808,8 @@ public class GameMgr : MonoBehaviour
 				}	
 		}
 
-		private void Shop_ButtonClicked (System.Collections.Generic.Dictionary<string, object> obj)
+		private void Shop_ButtonClicked (System.Collections.Generic.Dictionary<string, object> pars)
 		{
-				Dictionary<string, object> pars = obj;
 				// The ButtonType entry is unboxed as int before the enum cast; another boxed type
 				// would throw.
 				TallaFen.Tools.Shop.View.ShopButtonType btnType = (TallaFen.Tools.Shop.View.ShopButtonType)(int)pars ["ButtonType"];

@@ -83,18 +83,15 @@ public class ModulePool {
 	/// <summary>For calculating streight path collider</summary>
 	public Tile[] NormalTiles {
 		get {
-			// Assigning the struct to the interface boxes a copy. That is fine only because this
-			// getter just reads from it.
-			IPoolPackage<Tile> tiles = this.mNormalTiles;
 			int starter = 2;
-			int resultLength = tiles.Count + starter;
+			int resultLength = this.mNormalTiles.Count + starter;
 			List<Tile> results = new List<Tile>(resultLength);	
 			results.Add(m_StartTile);
 			results.Add(m_Platform);
 			// Skips AddRange when the pool is empty, because GetAllObjects returns null when
 			// nothing was created.
 			if (resultLength > starter) {
-				results.AddRange(tiles.GetAllObjects());	
+				results.AddRange(this.mNormalTiles.GetAllObjects());	
 			}
 			return results.ToArray();
 		}
@@ -122,14 +119,13 @@ public class ModulePool {
 	/// </summary>
 	public Tile[] ActiveNormalTiles {
 		get {
-			IPoolPackage<Tile> tiles = this.mNormalTiles;
 			int starter = 2;
-			int resultLength = tiles.CountInUsing + starter;
+			int resultLength = this.mNormalTiles.CountInUsing + starter;
 			List<Tile> results = new List<Tile>(resultLength);	
 			results.Add(m_StartTile);
 			results.Add(m_Platform);
 			if (resultLength > starter) {
-				results.AddRange(tiles.GetUsedObjects());	
+				results.AddRange(this.mNormalTiles.GetUsedObjects());	
 			}
 			return results.ToArray();
 		}	
@@ -251,8 +247,7 @@ public class ModulePool {
 	/// Sends each object back to the pool of its type and then always hides it. Walls and tiles
 	/// with an unlisted type are hidden but stay marked as in use.
 	/// </summary>
-	public void Recycle (IReturnable pObj) {		
-		IReturnable obj = pObj;
+	public void Recycle (IReturnable obj) {		
 		if (obj is Coin) {
 			mCoins.Recycle(obj as Coin);
 		}
@@ -353,17 +348,15 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 		if (pTemplate == null || pCount <= 0) {
 			throw new ArgumentException("Invalid parameters on PoolPackage.Create...");	
 		}
-		int countOfCreate = pCount;
-		T template = pTemplate;
 		this.mTemplate = pTemplate;
 		int oldCount = this.mTotalCount;
-		this.mTotalCount += countOfCreate;
+		this.mTotalCount += pCount;
 		T[] extendedAry = new T[this.mTotalCount];
 		if (this.mArray != null) {
 			Array.Copy(this.mArray, extendedAry, this.mArray.Length);	
 		}
 		for (int i=oldCount; i<this.mTotalCount; ++i) {
-			T newInst = MonoBehaviour.Instantiate(template.Trans.gameObject).GetComponent<T>();
+			T newInst = MonoBehaviour.Instantiate(pTemplate.Trans.gameObject).GetComponent<T>();
 			extendedAry[i] = newInst;
 		}
 		this.mArray = extendedAry;
@@ -371,12 +364,11 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 	
 	public T[] GetAllObjects ()
 	{
-		T[] array = this.mArray;
-		if (array == null)
+		if (this.mArray == null)
 			return null;
 		int count = this.mTotalCount;
 		T[] result = new T[count]; 
-		Array.Copy(array, result, count);
+		Array.Copy(this.mArray, result, count);
 		return result;
 	}
 	
@@ -419,12 +411,11 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 			return null;	
 		}
 		T[] unusedObjects = new T[unUsedObjectCount];
-		T[] array = this.mArray;
 		int totalCount = this.mTotalCount;
 		int index = 0;
 		
 		for (int i=0; i<totalCount; ++i) {
-			T item = array[i];
+			T item = this.mArray[i];
 			if (item.IsInUsing == true)
 				continue;
 			unusedObjects[index++] = item;
@@ -443,12 +434,11 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 			return null;	
 		}
 		T[] unusedObjects = new T[usedObjectCount];
-		T[] array = this.mArray;
 		int totalCount = this.mTotalCount;
 		int index = 0;
 		
 		for (int i=0; i<totalCount; ++i) {
-			T item = array[i];
+			T item = this.mArray[i];
 			if (item.IsInUsing == false)
 				continue;
 			unusedObjects[index++] = item;
@@ -461,9 +451,8 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 	/// </summary>
 	public void Recycle (T pObject)
 	{
-		T obj = pObject;
-		obj.Enqueued();
-		obj.IsInUsing = false;
+		pObject.Enqueued();
+		pObject.IsInUsing = false;
 		--this.mUsedCount;
 	}
 	

@@ -64,19 +64,18 @@ public class RoundMgr : MonoBehaviour
     return GetOperation(GameData.Inst);
   }
 
-  public RoundEndOperationType GetOperation(GameData pRoundData)
+  public RoundEndOperationType GetOperation(GameData pGameData)
   {
-    GameData temp = pRoundData;
 
     // first install
-    if (temp.RoundCountSinceInstalled == ROUND_FIRST_GIFT)
+    if (pGameData.RoundCountSinceInstalled == ROUND_FIRST_GIFT)
     {
       return RoundEndOperationType.FirstGiftCoin;
     }
 
     // The lottery is only offered when the player holds at least 500 coins; otherwise the looped
     // schedule below applies.
-    if (temp.RoundCountSinceInstalled == ROUND_FIRST_LOTTERY && GameData.Inst.Coins >= 500 )
+    if (pGameData.RoundCountSinceInstalled == ROUND_FIRST_LOTTERY && GameData.Inst.Coins >= 500 )
     {
       return RoundEndOperationType.Lottery;
     }

@@ -105,9 +105,7 @@ public class SceneMgr : MonoBehaviour {
     if (pConfig == null)
       return false;
 
-    GraphicConfig temp = pConfig;
-
-    string[] pConfigNames = temp.m_InvalidBallNames;
+    string[] pConfigNames = pConfig.m_InvalidBallNames;
     if (pConfigNames == null)
       return false;
 

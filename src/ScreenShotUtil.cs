@@ -89,9 +89,8 @@ public class ScreenShotUtil : MonoBehaviour
 
         byte[] bytes = screenShot.EncodeToPNG();
         Destroy(screenShot);
-        string filename = imgPath;
         // Overwrites the same file on every capture, so only the latest snapshot is kept.
-        System.IO.File.WriteAllBytes(filename, bytes);
+        System.IO.File.WriteAllBytes(imgPath, bytes);
 
 
     }
