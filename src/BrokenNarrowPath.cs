@@ -6,7 +6,7 @@ public class BrokenNarrowPath : DoubleNarrowPath, IReturnable, IBrokenNarrowPath
 	
 	public PathCollider m_BrokenPathCollider;
 		
-	#region IBrokenPath implementation
+	#region IBrokenNarrowPath implementation
 	public PathCollider BrokenPathCollider {
 		get {
 			return this.m_BrokenPathCollider;

@@ -138,7 +138,7 @@ public class GameMgr : MonoBehaviour
 		
 		#endregion
 		
-		#region Unity событий
+		#region Unity events
 		
 		private void Awake ()
 		{

@@ -433,7 +433,7 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 		if (usedObjectCount == 0) {
 			return null;	
 		}
-		T[] unusedObjects = new T[usedObjectCount];
+		T[] usedObjects = new T[usedObjectCount];
 		int totalCount = this.mTotalCount;
 		int index = 0;
 		
@@ -441,9 +441,9 @@ public struct PoolPackage<T> : IPoolPackage<T> where T : IReturnable {
 			T item = this.mArray[i];
 			if (item.IsInUsing == false)
 				continue;
-			unusedObjects[index++] = item;
+			usedObjects[index++] = item;
 		}
-		return unusedObjects;
+		return usedObjects;
 	}
 	
 	/// <summary>

@@ -5,7 +5,7 @@ public class NarrowPath : Path, IReturnable, INarrowPath, IPath {
 	
 	protected BrickRoad mBrickRoad;
 					
-	#region ICollideablePath implementation
+	#region INarrowPath implementation
 	/// <summary>
 	/// Assigning a road also points the road back at this path, so its collapse can find the path's
 	/// coins.

@@ -82,11 +82,11 @@ public class Obstacle : ReturnableObject, IVisualModule, IObjCanBeDisabled {
             return;
 
         Vector3[] path = new Vector3[] { start, end };
-        float sec = 5f;
+        float speed = 5f;
         Hashtable args = new Hashtable();
         args.Add("path", path);
         // Passed as iTween speed, so the wall moves at 5 units per second.
-        args.Add("speed", sec);
+        args.Add("speed", speed);
         iTween.MoveTo(this.gameObject, args);
     }
     

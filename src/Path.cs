@@ -20,7 +20,7 @@ public class Path : MonoBehaviour, IReturnable, IPath {
 	protected float mFurthestZ = float.MaxValue;
 	protected float mNearestZ = float.MaxValue;
 		
-	#region ICollideablePath implementation
+	#region IPath implementation
 	public IReturnable[] AllChildren {
 		get {
 			return this.OnGetAllChildren();

@@ -39,12 +39,12 @@ public class RoundMgr : MonoBehaviour
   {
     get 
     {
-      IShopItem[] pTrailItems = Shop.Inst.GetItem(ItemUnlockType.FreeTry, false);
+      IShopItem[] pTrialItems = Shop.Inst.GetItem(ItemUnlockType.FreeTry, false);
 
-      if (pTrailItems == null)
+      if (pTrialItems == null)
         return null;
 
-      List<IShopItem> pTrialList = new List<IShopItem>(pTrailItems);
+      List<IShopItem> pTrialList = new List<IShopItem>(pTrialItems);
       pTrialList.Reverse();
 
       mTrialItems = pTrialList.ToArray();
