@@ -38,10 +38,6 @@ public class AudioMgr : MonoBehaviour
 	private int mLastCoinAudioClipIndex = 0;
 	private float mCoinAudioTime = 0;
 
-    public AudioMgr()
-    {
-    }
-
     public static AudioMgr Inst
     {
         get

@@ -11,10 +11,6 @@ public class BallController : MonoBehaviour
     private bool mStarted;
     private bool mInputEnabled = true;
 
-	public BallController()
-	{
-	}
-
     /// <summary>
     /// Keeps the ball's own started flag in step with this controller.
     /// </summary>

@@ -1,8 +1,5 @@
 public class Brick : ReturnableObject {
 	
-	public Brick() {
-	}
-	
 	/// <summary>
 	/// Stops any running fall or rotation tween, so a brick recycled mid-collapse does not keep
 	/// moving after it is parked.

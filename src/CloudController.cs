@@ -7,10 +7,6 @@ public class CloudController : MonoBehaviour
     public float m_Speed;
     private Vector3 mDefaultPos;
 
-	public CloudController()
-	{
-	}
-
     void Awake()
     {
         mDefaultPos = transform.position;

@@ -4,10 +4,6 @@ public class EdgeCollider : ReturnableObject {
 	
 	protected Collider mCollider;
 	
-	public EdgeCollider() {
-		
-	}
-	
 	#region Unity API
 	/// <summary>
 	/// Collider is cached once on creation and is kept across reuse.
