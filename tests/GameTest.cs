@@ -24,9 +24,10 @@ namespace CloudBall.Tests
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Dir);
             Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
-            // A new process: the game's statics that hold a path or the device id start empty.
+            // A new process: the game's statics that hold a path, the device id or the last round start empty.
             typeof(ScreenShotUtil).GetField("mPicturePath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(AnalysisMgr).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            RoundData.Inst.Reset();
         }
 
         protected Scene Scene { get { return Host.Scene; } }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CloudBall.Tests
 {
-    /// <summary>The rules the jobs rest on: road building, the pool, the round schedule, saving, the shop.</summary>
+    /// <summary>The rules the game rests on: road building, the pool, the round schedule, saving, the shop.</summary>
     public class RuleTests : GameTest
     {
         static readonly RoadType[] Restricted = { RoadType.Narrow, RoadType.Ramp, RoadType.DoubleNarrow, RoadType.BrokenNarrow };

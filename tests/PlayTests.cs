@@ -7,8 +7,8 @@ using Xunit;
 
 namespace CloudBall.Tests
 {
-    /// <summary>One test a job, run as a player runs it: through the host's commands.</summary>
-    public class JobTests : GameTest
+    /// <summary>Each part of the game played as a player plays it: through the host's commands.</summary>
+    public class PlayTests : GameTest
     {
         [Fact]
         public void Launch_ShowsHomePlaysMusicLoadsProgressAndOpensBannersAfterTenSeconds()
