@@ -74,10 +74,8 @@ public class LevelGenerator : MonoBehaviour, ILevelGenerator
 
 	public IPathData CreateStartPathData (Vector3 pStartPos)
 	{
-		IPathData pathData;
 		PathTemplate template = ((LevelSection)Utility.GetRandomItem (m_StartTemplate)).Template;
-		pathData = CreatePathData (pStartPos, template);
-		return pathData;
+		return CreatePathData (pStartPos, template);
 	}
 	
 	public IPathData CreateTutorialData (Vector3 pStartPos)
@@ -88,7 +86,6 @@ public class LevelGenerator : MonoBehaviour, ILevelGenerator
 
 	public IPathData CreatePathData (Vector3 pStartPos, RoadType pPreRoadType)
 	{
-		IPathData pathData;
 		PathTemplate template = ((LevelSection)Utility.GetRandomItem (m_Templates)).Template;
 		// After a restricted type, keep drawing until an unrestricted one appears; the pool needs
 		// at least one such template or this never ends.
@@ -102,8 +99,7 @@ public class LevelGenerator : MonoBehaviour, ILevelGenerator
 			}
 		}
 		
-		pathData = CreatePathData (pStartPos, template);
-		return pathData;
+		return CreatePathData (pStartPos, template);
 	}
 
 	public float DistanceBetweenPaths {

@@ -182,9 +182,7 @@ public class RoundMgr : MonoBehaviour
 
   public void OnRoundEnded()
   {
-    RoundEndOperationType pOperation = mCurOperationType;
-
-    switch (pOperation)
+    switch (mCurOperationType)
     {
       case RoundEndOperationType.FirstGiftCoin:
         GameMgr.Inst.AddCoin(500);
