@@ -45,8 +45,8 @@ public class BallHero : MonoBehaviour
     bool mRigidbodyEnabled;
     bool mObstacleCollied;
     GameObject mLastCollidedObject;
-    new Rigidbody mRigidbody;
-    new Renderer mRenderer;
+    Rigidbody mRigidbody;
+    Renderer mRenderer;
     Animator mAnimator;
     MeshFilter mMeshFilter;
     Transform mTrans;

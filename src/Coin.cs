@@ -8,8 +8,8 @@ public class Coin : ReturnableObject, IObjCanBeDisabled
 {
     #region Variables
 
-    private new Collider mCollider;
-    private new Renderer mRenderer;
+    private Collider mCollider;
+    private Renderer mRenderer;
     private bool mIsEnabled = true;
 
     #endregion
