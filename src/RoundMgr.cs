@@ -66,7 +66,6 @@ public class RoundMgr : MonoBehaviour
 
   public RoundEndOperationType GetOperation(GameData pGameData)
   {
-
     // first install
     if (pGameData.RoundCountSinceInstalled == ROUND_FIRST_GIFT)
     {
